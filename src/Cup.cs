@@ -46,11 +46,7 @@ public class Cup : MonoBehaviour, ICompetition
     public static event Action OnFinalMatchLeft;
     public static event Action OnMatchCompleted, OnUserLose, OnUserWon, OnUserTookSecondPlace;
 
-    /// <summary>
-    /// This auto-property is never set here; the run state lives in _isActive, which is what gets
-    /// saved.
-    /// </summary>
-    public bool IsActive { get; private set; }
+    public bool IsActive { get { return _isActive; } }
 
     public TeamModel UserTeamModel
     {
@@ -736,6 +732,7 @@ public class Cup : MonoBehaviour, ICompetition
         _cupData.UserTeam = _userTeamModel;
         _cupData.UserTeamGroup = _userTeamGroup;
         _cupData.CupFeatures = _cupFeatures;
+        _cupData.CupStatistics = _cupStatistics;
     }
 
     private void UnPackCupData()
@@ -749,6 +746,7 @@ public class Cup : MonoBehaviour, ICompetition
         _userTeamModel = _cupData.UserTeam;
         _userTeamGroup = _cupData.UserTeamGroup;
         _cupFeatures = _cupData.CupFeatures;
+        _cupStatistics = _cupData.CupStatistics;
     }
 
     public void UpdateCompetitionStatistics(UncommonMatchStatistics uncommonMatchStatistics)
@@ -765,13 +763,12 @@ public class Cup : MonoBehaviour, ICompetition
     }
 
     /// <summary>
-    /// Statistics are cleared under the same file name as the cup data. The "isStarted" key differs
-    /// from "isCupStarted", which stays set.
+    /// Statistics are saved inside the cup data, so they are cleared with the same file.
     /// </summary>
     private void ClearCup()
     {
         DataManagingUtility<CupData>.ClearData("/Cup_save.binary");
-        PlayerPrefs.SetInt("isStarted", 0);
+        PlayerPrefs.SetInt("isCupStarted", 0);
         DataManagingUtility<CupStatistics>.ClearData("/Cup_save.binary");
         SaveCurrentMatchResult(MatchResult.None);
     }

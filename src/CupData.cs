@@ -13,8 +13,5 @@ public class CupData
     public int CurrentPlayOffStage;
     public bool IsActive;
     public CupFeatures CupFeatures;
-    /// <summary>
-    /// This field is never filled by PackCupData.
-    /// </summary>
     public CupStatistics CupStatistics;
 }

@@ -1,0 +1,11 @@
+public enum Country
+{
+    England,
+    Spain,
+    Italy,
+    Germany,
+    France,
+    Portugal,
+    Netherlands,
+    Scotland
+}

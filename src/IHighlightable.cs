@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IHighlightable
+{
+    GameObject GetHighlight(int index);
+}

@@ -1,0 +1,7 @@
+public enum TournamentResult
+{
+    None,
+    Won,
+    SecondPlace,
+    Out
+}

@@ -1,0 +1,5 @@
+public enum TournamentType
+{
+    Regular,
+    Retro
+}
