@@ -19,11 +19,6 @@ namespace UnityEngine
             activeSelf = value;
         }
 
-        public T AddComponent<T>() where T : Component
-        {
-            return (T) AddComponent(typeof(T));
-        }
-
         /// <summary>
         /// As in the engine, the new component's Awake runs before this returns.
         /// </summary>
