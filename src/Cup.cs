@@ -284,14 +284,16 @@ public class Cup : MonoBehaviour, ICompetition
     }
 
     /// <summary>
-    /// Removes the first pool team whose level is at or below the chosen team's and adds the chosen
-    /// team at the end, keeping the pool size unchanged. If no team qualifies, the index is -1 and
-    /// RemoveAt throws.
+    /// Removes the first pool team whose level is at or below the chosen team's, or of the pool's
+    /// strongest level when the chosen team is stronger than them all, and adds the chosen team at
+    /// the end, keeping the pool size unchanged.
     /// </summary>
     private void InsertSelectedTeam(string shortName)
     {
         Team desiredTeam = _allTeams.ToList().Find(v => v.Model.ShortName == shortName);
-        int indexToSwap = _requiredTeamModels.ToList().FindIndex(v => v.Level <= desiredTeam.Model.Level);
+        desiredTeam.ResetData();
+        int indexToSwap = _requiredTeamModels.ToList().FindIndex(v =>
+            v.Level <= Math.Max(desiredTeam.Model.Level, _requiredTeamModels.Min(k => k.Level)));
 
         List<TeamModel> toSwapTeams = _requiredTeamModels.ToList();
         toSwapTeams.RemoveAt(indexToSwap);
@@ -629,11 +631,16 @@ public class Cup : MonoBehaviour, ICompetition
         TeamModel[] weakTeams =
             new Random().Shuffle(GetTeamsByLevelRange(_cupFeatures.MaxTeamLevel / 2 + 1, maxTeamLevel));
 
-        // Moves one weak team into the strong list when strong is shorter. Only one team moves, so
-        // a larger gap is not fully closed.
-        if (strongTeams.Length < weakTeams.Length)
+        // Moves teams from the longer list into the shorter one until both are as long, as each
+        // group takes as many of either.
+        while (strongTeams.Length < weakTeams.Length)
         {
             BalanceArrays(ref strongTeams, ref weakTeams);
+        }
+
+        while (strongTeams.Length > weakTeams.Length + 1)
+        {
+            BalanceArrays(ref weakTeams, ref strongTeams);
         }
 
         for (int i = 0; i < _cupFeatures.GroupsCount; i++)
@@ -652,14 +659,16 @@ public class Cup : MonoBehaviour, ICompetition
     }
 
     /// <summary>
-    /// Moves the first team in second whose level is at or below the user's level. It is located
-    /// again by name, so names must be unique.
+    /// Moves the first team in second whose level is at or below the user's level, or of second's
+    /// strongest level when the user is stronger than them all. It is located again by name, so
+    /// names must be unique.
     /// </summary>
     private void BalanceArrays(ref TeamModel[] first, ref TeamModel[] second)
     {
+        int strongestLevel = second.Min(v => v.Level);
         TeamModel teamToChange = second
             .ToList()
-            .Find(v => v.Level <= _userTeamModel.Level);
+            .Find(v => v.Level <= Math.Max(_userTeamModel.Level, strongestLevel));
         int indexOfTeamToChange = second.ToList().FindIndex(v => v.Name == teamToChange.Name);
 
         List<TeamModel> firstList = first.ToList();
@@ -763,13 +772,15 @@ public class Cup : MonoBehaviour, ICompetition
     }
 
     /// <summary>
-    /// Statistics are saved inside the cup data, so they are cleared with the same file.
+    /// Statistics are saved inside the cup data, so they are cleared with the same file and
+    /// started anew for the next cup.
     /// </summary>
     private void ClearCup()
     {
         DataManagingUtility<CupData>.ClearData("/Cup_save.binary");
         PlayerPrefs.SetInt("isCupStarted", 0);
         DataManagingUtility<CupStatistics>.ClearData("/Cup_save.binary");
+        _cupStatistics = new CupStatistics();
         SaveCurrentMatchResult(MatchResult.None);
     }
 

@@ -56,11 +56,12 @@ namespace UnityEngine
 
     /// <summary>
     /// Reads the game's Resources folder beside the program: a Sprite from a PNG, a TextAsset or any other asset from
-    /// a JSON file.
+    /// a JSON file. As in the engine, an asset is read once and the same object is handed out for the rest of the run.
     /// </summary>
     public static class Resources
     {
         private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
@@ -84,6 +85,9 @@ namespace UnityEngine
 
         private static T LoadFile<T>(string file) where T : Object
         {
+            Object loaded;
+            if (Loaded.TryGetValue(file, out loaded))
+                return (T) loaded;
             T asset;
             if (typeof(T) == typeof(Sprite))
                 asset = new Sprite() as T;
@@ -92,6 +96,7 @@ namespace UnityEngine
             else
                 asset = JsonUtility.FromJson<T>(File.ReadAllText(file));
             asset.name = Path.GetFileNameWithoutExtension(file);
+            Loaded[file] = asset;
             return asset;
         }
     }

@@ -45,10 +45,33 @@ public class CupTests
     public void TeamFromOutsideThePoolTakesAPlaceInTheDraw()
     {
         Press("cup Regular DMA");
+        PlayUserMatch(true, "play");
+        Press("cup Regular DMA");
 
         TeamModel[] drawn = Saved().Groups.SelectMany(v => v.Teams).ToArray();
         Assert.Equal(32, drawn.Where(v => v != null).Distinct().Count());
         Assert.Contains(drawn, v => v.ShortName == "DMA");
+        Assert.Equal(0, Cup.UserTeamModel.Matches);
+    }
+
+    /// <summary>
+    /// A pool of weak teams with a top team chosen from outside it, and a pool of strong teams only.
+    /// </summary>
+    [Theory]
+    [InlineData(2, 3)]
+    [InlineData(0, 1)]
+    public void PoolOfOtherLevelsIsDrawnWholeIntoTheGroups(int lowestLevel, int highestLevel)
+    {
+        CupFeatures features = new CupFeatures(_scene.TournamentsStorage.GetCupFeatures(TournamentType.Retro));
+        features.CompetitionTeams = UnityEngine.Resources.LoadAll<Team>("ActiveTeams/").Select(v => v.Model)
+            .Where(v => v.Level >= lowestLevel && v.Level <= highestLevel).Select(v => v.Name).ToArray();
+        _scene.TournamentsStorage.SetCupFeature(features);
+
+        Press("cup Retro KBC");
+
+        TeamModel[] drawn = Saved().Groups.SelectMany(v => v.Teams).ToArray();
+        Assert.Equal(16, drawn.Where(v => v != null).Distinct().Count());
+        Assert.Contains(drawn, v => v.ShortName == "KBC");
     }
 
     [Fact]
@@ -163,12 +186,13 @@ public class CupTests
     }
 
     [Fact]
-    public void DeleteRemovesTheSaveAndTheMarker()
+    public void DeleteRemovesTheSaveTheMarkerAndTheStatistics()
     {
-        Press("cup Regular KBC", "delete");
+        Press("cup Regular KBC", "stats 5 2 1", "delete");
 
         Assert.False(File.Exists(UnityEngine.Application.persistentDataPath + SaveFile));
         Assert.Equal(0, Cup.CupMarker);
+        Assert.Equal(0, Cup.Statistics.Shots);
     }
 
     [Fact]
