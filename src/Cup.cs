@@ -292,8 +292,9 @@ public class Cup : MonoBehaviour, ICompetition
     {
         Team desiredTeam = _allTeams.ToList().Find(v => v.Model.ShortName == shortName);
         desiredTeam.ResetData();
-        int indexToSwap = _requiredTeamModels.ToList().FindIndex(v =>
-            v.Level <= Math.Max(desiredTeam.Model.Level, _requiredTeamModels.Min(k => k.Level)));
+        int strongestLevel = _requiredTeamModels.Min(v => v.Level);
+        int indexToSwap = _requiredTeamModels.ToList()
+            .FindIndex(v => v.Level <= Math.Max(desiredTeam.Model.Level, strongestLevel));
 
         List<TeamModel> toSwapTeams = _requiredTeamModels.ToList();
         toSwapTeams.RemoveAt(indexToSwap);
