@@ -477,7 +477,7 @@ public class Cup : MonoBehaviour, ICompetition
         }
     }
 
-    private bool IsUserGroup(Group<TeamModel> @group)
+    private bool IsUserGroup(Group<TeamModel> group)
     {
         return group == _userTeamGroup;
     }
