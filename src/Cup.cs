@@ -721,13 +721,13 @@ public class Cup : MonoBehaviour, ICompetition
     private void SaveCupData()
     {
         PackCupData();
-        DataManagingUtility<CupData>.SaveDataWithBinarryFormatter(_cupData, "/Cup_save.binary");
+        DataManagingUtility<CupData>.SaveDataWithBinaryFormatter(_cupData, "/Cup_save.binary");
         SetCupStateMarker();
     }
 
     private void LoadCupData()
     {
-        _cupData = DataManagingUtility<CupData>.LoadDataWithBinarryFormatter("/Cup_save.binary");
+        _cupData = DataManagingUtility<CupData>.LoadDataWithBinaryFormatter("/Cup_save.binary");
         UnPackCupData();
     }
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public static class DataManagingUtility<T>
 {
-    public static void SaveDataWithBinarryFormatter(T data, string fileName)
+    public static void SaveDataWithBinaryFormatter(T data, string fileName)
     {
         using (FileStream stream = File.Create(Application.persistentDataPath + fileName))
         {
@@ -16,7 +16,7 @@ public static class DataManagingUtility<T>
         }
     }
 
-    public static T LoadDataWithBinarryFormatter(string fileName)
+    public static T LoadDataWithBinaryFormatter(string fileName)
     {
         using (FileStream stream = File.OpenRead(Application.persistentDataPath + fileName))
         {

@@ -271,6 +271,6 @@ public class CupTests
 
     private static CupData Saved()
     {
-        return DataManagingUtility<CupData>.LoadDataWithBinarryFormatter(SaveFile);
+        return DataManagingUtility<CupData>.LoadDataWithBinaryFormatter(SaveFile);
     }
 }
