@@ -496,8 +496,8 @@ public class Cup : MonoBehaviour, ICompetition
             if (!includeUserTeamMatch && IsUserMatch(matches[i]))
                 continue;
 
-            // The true argument is passed only in knockouts, presumably so the match cannot end in
-            // a draw; GetPlayOffStageWinners treats any non-Win as a guest win.
+            // The true argument is passed only in knockouts, so the match cannot end in a draw;
+            // GetPlayOffStageWinners treats any non-Win as a guest win.
             matches[i].SimulateMatch(true);
         }
     }
